@@ -1,0 +1,32 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace ConvenientLib.URIs
+{
+    public class URIParameterCollection : Collection<URIParams>
+    {
+        public void Add(string parameter, string value)
+        {
+            Add(new URIParams
+            {
+                Parameter = parameter,
+                Value = value
+            });
+        }
+
+        public string GetParameterString()
+        {
+            var list = this.ToList().Select(x => x.Parameter + "=" + x.Value);
+            var result = string.Join("&", list);
+
+            return Uri.EscapeUriString(result);
+        }
+    }
+
+    public class URIParams
+    {
+        public string Parameter { get; set; }
+        public string Value { get; set; }
+    }
+}

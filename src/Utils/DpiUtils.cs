@@ -1,0 +1,28 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using ConvenientLib.Win32Api;
+using ConvenientLib.Win32Api.Enums;
+
+namespace ConvenientLib.Utils
+{
+    public class DpiUtils
+    {
+        public static float GetScaleFactor()
+        {
+            var hdc = Graphics.FromHwnd(IntPtr.Zero).GetHdc();
+            var width = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.VERTRES);
+            var factorWidth = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.DESKTOPVERTRES);
+            return (float) factorWidth / width;
+        }
+
+        public static decimal GetScaleFactor(Screen screen)
+        {
+            var dm = new DEVMODE {dmSize = (short) Marshal.SizeOf(typeof(DEVMODE))};
+            Win32s.EnumDisplaySettings(screen.DeviceName, -1, ref dm);
+
+            return Math.Round(decimal.Divide(dm.dmPelsWidth, screen.Bounds.Width), 2);
+        }
+    }
+}
