@@ -69,7 +69,11 @@ namespace ConvenientLib.Utils
                 if (start == default(DateTime))
                 {
                     start = current;
-                    if (nextDate == default(DateTime)) result.Add((start, start));
+                    if (nextDate != current.AddDays(1))
+                    {
+                        result.Add((start, start));
+                        start = default;
+                    }
                 }
                 else
                 {

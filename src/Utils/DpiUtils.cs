@@ -11,9 +11,11 @@ namespace ConvenientLib.Utils
     {
         public static float GetScaleFactor()
         {
-            var hdc = Graphics.FromHwnd(IntPtr.Zero).GetHdc();
+            var graphics = Graphics.FromHwnd(IntPtr.Zero);
+            var hdc = graphics.GetHdc();
             var width = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.VERTRES);
             var factorWidth = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.DESKTOPVERTRES);
+            graphics.ReleaseHdc(hdc);
             return (float) factorWidth / width;
         }
 

@@ -19,7 +19,7 @@ namespace ConvenientLib.Common.Converts
             long denominator = (long)Math.Pow(1024, sizeData.Length - 1);
             foreach (var data in sizeData)
             {
-                if (bytes > denominator)
+                if (bytes >= denominator)
                     return string.Format("{0:##.##} {1}", decimal.Divide(bytes, denominator), data);
 
                 denominator /= 1024;
