@@ -154,10 +154,8 @@ intptr_t SendMessageW(HWND h, uint32_t msg, intptr_t wParam, intptr_t lParam)
     case 0x104B: { /* LVM_GETITEMW */
         LVITEMW *item = (LVITEMW *)lParam;
         if (item->iItem < 0 || item->iItem >= w->rows || item->iSubItem < 0 || item->iSubItem >= MAX_COLS) return 0;
-        if ((item->mask & 0x0001) && item->pszText && item->cchTextMax > 0)
+        if ((item->mask & 0x0001) && item->pszText && item->cchTextMax > 0) /* LVIF_TEXT */
             copy(item->pszText, w->cells[item->iItem][item->iSubItem], item->cchTextMax);
-        if (item->mask & 0x0008)
-            item->state = w->state[item->iItem] & item->stateMask;
         return 1;
     }
     case 0x102B: { /* LVM_SETITEMSTATE */
