@@ -18,7 +18,7 @@ namespace ConvenientLib.Tests
         [DllImport(Stub)] private static extern void StubReset();
         [DllImport(Stub, CharSet = CharSet.Unicode)] private static extern IntPtr StubCreateWindow(IntPtr parent, string cls, string title, int left, int top, int right, int bottom);
         [DllImport(Stub, CharSet = CharSet.Unicode)] private static extern void StubSetListItem(IntPtr hwnd, int row, int column, string text);
-        [DllImport(Stub)] private static extern void StubSetDisplay(int logicalWidth, int logicalHeight, int physicalWidth, int physicalHeight);
+        [DllImport(Stub)] private static extern void StubSetDisplay(int logicalHeight, int physicalWidth, int physicalHeight);
         [DllImport(Stub)] private static extern void StubSetVersion(uint major, uint minor, uint build);
         [DllImport(Stub)] private static extern IntPtr StubGetText(IntPtr hwnd);
         [DllImport(Stub)] private static extern uint StubGetItemState(IntPtr hwnd, int row);
@@ -111,7 +111,7 @@ namespace ConvenientLib.Tests
         public void DpiUtils_ScaleFactors()
         {
             var screen = Screen.PrimaryScreen;
-            StubSetDisplay(1280, 720, screen.Bounds.Width * 3 / 2, 1080);
+            StubSetDisplay(720, screen.Bounds.Width * 3 / 2, 1080);
 
             Assert.Equal(1.5f, DpiUtils.GetScaleFactor());
             Assert.Equal(1.5m, DpiUtils.GetScaleFactor(screen));

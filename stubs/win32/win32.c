@@ -60,7 +60,7 @@ typedef struct {
 
 static Window windows[MAX_WINDOWS];
 static long zCounter;
-static int displayLogical[2], displayPhysical[2];
+static int displayLogicalHeight, displayPhysical[2];
 static uint32_t version[3];
 static int mouseEvents;
 static uint32_t mouseFlags[MAX_EVENTS];
@@ -203,7 +203,7 @@ void mouse_event(uint32_t flags, uint32_t dx, uint32_t dy, uint32_t data, uintpt
 int GetDeviceCaps(intptr_t hdc, int index)
 {
     switch (index) {
-    case 10: return displayLogical[1];   /* VERTRES */
+    case 10: return displayLogicalHeight; /* VERTRES */
     case 117: return displayPhysical[1]; /* DESKTOPVERTRES */
     }
     return 0;
@@ -291,10 +291,9 @@ void StubSetListItem(HWND h, int row, int column, const WCHAR *text)
     if (row >= w->rows) w->rows = row + 1;
 }
 
-void StubSetDisplay(int logicalWidth, int logicalHeight, int physicalWidth, int physicalHeight)
+void StubSetDisplay(int logicalHeight, int physicalWidth, int physicalHeight)
 {
-    displayLogical[0] = logicalWidth;
-    displayLogical[1] = logicalHeight;
+    displayLogicalHeight = logicalHeight;
     displayPhysical[0] = physicalWidth;
     displayPhysical[1] = physicalHeight;
 }
