@@ -23,6 +23,7 @@ namespace ConvenientLib.Tests
             public string Method { get; set; }
             public string Query { get; set; }
             public string Header { get; set; }
+            public string Authorization { get; set; }
             public string Body { get; set; }
         }
 
@@ -76,6 +77,7 @@ namespace ConvenientLib.Tests
                             Method = request.HttpMethod,
                             Query = request.QueryString["q"],
                             Header = request.Headers["X-Token"],
+                            Authorization = request.Headers["Authorization"],
                             Body = body
                         });
                         break;
@@ -128,8 +130,9 @@ namespace ConvenientLib.Tests
         {
             Assert.Equal("안녕 ConvenientLib", await RestfulAPI.GetAsync(_url + "text"));
 
-            var post = await RestfulAPI.PostAsync<Echo>(_url + "echo", new { Name = "배" }, new Dictionary<string, string> { { "X-Token", "t-2" } });
-            Assert.Equal(new[] { "POST", "{\"Name\":\"배\"}", "t-2" }, new[] { post.Method, post.Body, post.Header });
+            var headers = new Dictionary<string, string> { { "X-Token", "t-2" }, { "Authorization", "Bearer t-3" } };
+            var post = await RestfulAPI.PostAsync<Echo>(_url + "echo", new { Name = "배" }, headers);
+            Assert.Equal(new[] { "POST", "{\"Name\":\"배\"}", "t-2", "Bearer t-3" }, new[] { post.Method, post.Body, post.Header, post.Authorization });
 
             var error = await Assert.ThrowsAsync<HttpRequestException>(() => RestfulAPI.PostAsync<Echo>(_url + "bad", "x"));
             Assert.Equal("잘못된 요청: \"x\"", error.Message);

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -74,6 +75,8 @@ namespace ConvenientLib.Tests
             Assert.Equal(pattern.Size, lossy.Size);
 
             Assert.Null(WebP.Decode(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12 }));
+            var encoded = WebP.Encode(pattern);
+            Assert.Null(WebP.Decode(encoded.Take(encoded.Length - 8).ToArray()));
         }
 
         [Fact]
@@ -116,9 +119,11 @@ namespace ConvenientLib.Tests
         {
             const string text = "ConvenientLib helpers for Windows desktop programs";
 
-            var cut = text.TruncateString(60, new Font(FontFamily.GenericSansSerif, 10));
+            var font = new Font(FontFamily.GenericSansSerif, 10);
+            var cut = text.TruncateString(60, font);
             Assert.True(cut.Length > 0 && cut.Length < text.Length);
             Assert.StartsWith(cut, text);
+            Assert.Equal(cut, text.TruncateString(60, font));
 
             Assert.Equal("Lib", "Lib".TruncateString(60, new Font(FontFamily.GenericSansSerif, 10)));
         }

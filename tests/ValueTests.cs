@@ -37,6 +37,11 @@ namespace ConvenientLib.Tests
             Assert.False(cache.TryGetValue<string>("cache-test-old", out _));
             Assert.False(cache.TryGetValue<string>("cache-test-never", out var none));
             Assert.Null(none);
+            Assert.Equal(0, cache.Get<int>("cache-test-never"));
+
+            new CacheManager().Dispose();
+            cache.Add("cache-test-after", 7);
+            Assert.Equal(7, cache.Get<int>("cache-test-after"));
         }
 
         [Fact]
@@ -71,9 +76,9 @@ namespace ConvenientLib.Tests
         [Fact]
         public void URIParameterCollection_EscapedQueryString()
         {
-            var parameters = new URIParameterCollection { { "q", "a b" }, { "name", "홍길동" } };
+            var parameters = new URIParameterCollection { { "q", "a b" }, { "name", "홍길동" }, { "expr", "1+2=3&4" } };
 
-            Assert.Equal("q=a%20b&name=%ED%99%8D%EA%B8%B8%EB%8F%99", parameters.GetParameterString());
+            Assert.Equal("q=a%20b&name=%ED%99%8D%EA%B8%B8%EB%8F%99&expr=1%2B2%3D3%264", parameters.GetParameterString());
         }
 
         [Fact]

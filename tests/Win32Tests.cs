@@ -26,6 +26,7 @@ namespace ConvenientLib.Tests
         [DllImport(Stub)] private static extern IntPtr StubFrontWindow();
         [DllImport(Stub)] private static extern bool StubGetPosted(IntPtr hwnd, int index, out uint msg, out IntPtr wParam);
         [DllImport(Stub)] private static extern int StubGetMouseEvents(uint[] flags, int max);
+        [DllImport(Stub)] private static extern int StubGetOpen(out int blocks);
 
         public Win32Tests()
         {
@@ -43,6 +44,7 @@ namespace ConvenientLib.Tests
                 StubSetListItem(list, i, 0, rows[i, 0]);
                 StubSetListItem(list, i, 1, rows[i, 1]);
             }
+            StubSetListItem(list, 0, 2, new string('가', 300));
 
             var manager = new WindowHandleManager("주문 목록");
             Assert.Equal(main, manager.GetMainWindowHandle());
@@ -51,10 +53,13 @@ namespace ConvenientLib.Tests
             Assert.Equal("배", manager.GetLvItemText(list, 1, 1));
             Assert.Equal(2, manager.GetLvItemsIndexFromText(list, "cherry", 1));
             Assert.Equal(-1, manager.GetLvItemsIndexFromText(list, "Banana", 1));
+            Assert.Equal(new string('가', 255), manager.GetLvItemText(list, 0, 2)); // 512 바이트 버퍼에 맞춰 잘림
 
             manager.SetSelectIndex(list, 2);
             Assert.Equal(3u, StubGetItemState(list, 2)); // LVIS_SELECTED | LVIS_FOCUSED
             Assert.Equal(0u, StubGetItemState(list, 1));
+            Assert.Equal(0, StubGetOpen(out var blocks)); // 프로세스 핸들과 원격 메모리를 모두 돌려줌
+            Assert.Equal(0, blocks);
 
             var rect = manager.GetRect(main);
             Assert.Equal(new[] { 10, 20, 800, 600 }, new[] { rect.X, rect.Y, rect.Width, rect.Height });

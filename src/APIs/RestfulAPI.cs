@@ -56,7 +56,8 @@ namespace ConvenientLib.APIs
                 var str = JsonConvert.SerializeObject(data);
                 var stringContent = new StringContent(str, Encoding.UTF8, "application/json");
                 foreach (var obj in headers)
-                    stringContent.Headers.Add(obj.Key, obj.Value);
+                    if (!httpClient.DefaultRequestHeaders.TryAddWithoutValidation(obj.Key, obj.Value))
+                        stringContent.Headers.Add(obj.Key, obj.Value);
 
                 var res = await httpClient.PostAsync(url, stringContent);
                 str = await res.Content.ReadAsStringAsync();

@@ -54,7 +54,7 @@ namespace ConvenientLib.Caches
         {
             object obj = cache.Get(key);
 
-            return (T)obj;
+            return obj == null ? default : (T)obj;
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace ConvenientLib.Caches
             {
                 if (disposing)
                 {
-                    cache.Dispose();
+                    // MemoryCache.Default 는 프로세스 전체가 함께 쓰므로 해제하지 않음
                     cache = null;
                 }
 

@@ -17,10 +17,10 @@ namespace ConvenientLib.URIs
 
         public string GetParameterString()
         {
-            var list = this.ToList().Select(x => x.Parameter + "=" + x.Value);
+            var list = this.ToList().Select(x => Uri.EscapeDataString(x.Parameter) + "=" + Uri.EscapeDataString(x.Value ?? string.Empty));
             var result = string.Join("&", list);
 
-            return Uri.EscapeUriString(result);
+            return result;
         }
     }
 

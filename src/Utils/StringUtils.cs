@@ -12,18 +12,15 @@ namespace ConvenientLib.Utils
             {
                 using (var g = Graphics.FromImage(image))
                 {
-                    using (font)
-                    {
-                        var measuredSize = g.MeasureString(text, font);
-                        if (measuredSize.Width <= maxWidth) return text;
+                    var measuredSize = g.MeasureString(text, font);
+                    if (measuredSize.Width <= maxWidth) return text;
 
-                        var length = text.Length;
-                        while (length > 0 && measuredSize.Width > maxWidth)
-                        {
-                            length--;
-                            text = text.Substring(0, length);
-                            measuredSize = g.MeasureString(text, font);
-                        }
+                    var length = text.Length;
+                    while (length > 0 && measuredSize.Width > maxWidth)
+                    {
+                        length--;
+                        text = text.Substring(0, length);
+                        measuredSize = g.MeasureString(text, font);
                     }
                 }
             }

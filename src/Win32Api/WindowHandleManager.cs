@@ -75,7 +75,7 @@ namespace ConvenientLib.Win32Api
 
             var lvitem = new LVITEM();
             lvitem.mask = 0x0001u;
-            lvitem.cchTextMax = 512;
+            lvitem.cchTextMax = 256;
             lvitem.iItem = index;
             lvitem.iSubItem = subIndex;
             lvitem.pszText = Win32s.VirtualAllocEx(procHandle, IntPtr.Zero, 512,
@@ -102,6 +102,7 @@ namespace ConvenientLib.Win32Api
 
             Win32s.VirtualFreeEx(procHandle, lvitem.pszText, 0, 0x8000u);
             Win32s.VirtualFreeEx(procHandle, remoteBuf, 0, 0x8000u);
+            Win32s.CloseHandle(procHandle);
 
             return message;
         }
@@ -125,6 +126,9 @@ namespace ConvenientLib.Win32Api
 
 
             Win32s.SendMessage(handle, 0x102Bu, new IntPtr(index), remoteBuf);
+
+            Win32s.VirtualFreeEx(procHandle, remoteBuf, 0, 0x8000u);
+            Win32s.CloseHandle(procHandle);
         }
 
         public void GetSelectIndex(IntPtr handle)
@@ -152,6 +156,9 @@ namespace ConvenientLib.Win32Api
 
             lvitem = (LVITEM) Marshal.PtrToStructure(tmpPtr, typeof(LVITEM));
             Marshal.FreeHGlobal(tmpPtr);
+
+            Win32s.VirtualFreeEx(procHandle, remoteBuf, 0, 0x8000u);
+            Win32s.CloseHandle(procHandle);
         }
 
         public void WriteText(IntPtr handle, string text)

@@ -42,7 +42,7 @@ typedef struct {
 #define MAX_WINDOWS 16
 #define MAX_ROWS 16
 #define MAX_COLS 4
-#define MAX_TEXT 128
+#define MAX_TEXT 320
 #define MAX_EVENTS 64
 
 typedef struct {
@@ -63,6 +63,7 @@ static long zCounter;
 static int displayLogicalHeight, displayPhysical[2];
 static uint32_t version[3];
 static int mouseEvents;
+static int openProcesses, remoteBlocks;
 static uint32_t mouseFlags[MAX_EVENTS];
 
 static Window *window(HWND h)
@@ -213,18 +214,30 @@ int GetDeviceCaps(intptr_t hdc, int index)
 
 intptr_t OpenProcess(uint32_t access, int inherit, uint32_t pid)
 {
-    return pid == (uint32_t)getpid() ? (intptr_t)pid : 0;
+    if (pid != (uint32_t)getpid()) return 0;
+    openProcesses++;
+    return (intptr_t)pid;
+}
+
+int CloseHandle(intptr_t handle)
+{
+    if (handle != getpid() || !openProcesses) return 0;
+    openProcesses--;
+    return 1;
 }
 
 void *VirtualAllocEx(intptr_t process, void *address, size_t size, uint32_t type, uint32_t protect)
 {
-    return process == getpid() ? calloc(1, size) : NULL;
+    if (process != getpid()) return NULL;
+    remoteBlocks++;
+    return calloc(1, size);
 }
 
 int VirtualFreeEx(intptr_t process, void *address, size_t size, uint32_t type)
 {
     if (process != getpid() || !(type & 0x8000) || size) return 0;
     free(address);
+    remoteBlocks--;
     return 1;
 }
 
@@ -262,7 +275,7 @@ int32_t RtlGetVersion(OSVERSIONINFOW *info)
 void StubReset(void)
 {
     memset(windows, 0, sizeof(windows));
-    mouseEvents = 0;
+    mouseEvents = openProcesses = remoteBlocks = 0;
 }
 
 HWND StubCreateWindow(HWND parent, const WCHAR *cls, const WCHAR *title, int left, int top, int right, int bottom)
@@ -351,4 +364,11 @@ int StubGetMouseEvents(uint32_t *flags, int max)
     for (int i = 0; i < mouseEvents && i < max; i++)
         flags[i] = mouseFlags[i];
     return mouseEvents;
+}
+
+/* process handles not closed and other-process blocks not freed; the count of handles is returned */
+int StubGetOpen(int *blocks)
+{
+    *blocks = remoteBlocks;
+    return openProcesses;
 }

@@ -44,7 +44,7 @@ namespace ConvenientLib.Common.Converts
 
             try
             {
-                Marshal.StructureToPtr(value, unmanagedArray, true);
+                Marshal.StructureToPtr(value, unmanagedArray, false);
                 Marshal.Copy(unmanagedArray, byteArray, 0, structSize);
             }
             finally

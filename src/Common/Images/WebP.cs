@@ -166,42 +166,56 @@ namespace ConvenientLib.Common.Images
         /// <returns></returns>
         public static Bitmap Decode(byte[] webpData)
         {
+            var pinnedWebP = new GCHandle();
+            var ptrData = new IntPtr();
+            Bitmap bmp = null;
+            BitmapData bmpData = null;
+
             try
             {
                 int width, height;
 
-                GCHandle pinnedWebP = GCHandle.Alloc(webpData, GCHandleType.Pinned);
+                pinnedWebP = GCHandle.Alloc(webpData, GCHandleType.Pinned);
                 IntPtr ptrWebP = pinnedWebP.AddrOfPinnedObject();
                 uint sizeWebP = (uint)webpData.Length;
 
                 int result = WebPGetInfo(ptrWebP, sizeWebP, out width, out height);
                 if (result != 1)
                 {
-                    pinnedWebP.Free();
                     return null;
                 }
 
-                var bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
-                var bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
+                bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+                bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
                 IntPtr ptrBmpData = bmpData.Scan0;
                 int imgSize = bmpData.Stride * height;
-                IntPtr ptrData = Marshal.AllocHGlobal(imgSize);
+                ptrData = Marshal.AllocHGlobal(imgSize);
 
-                WebPDecodeBGRAInto(ptrWebP, sizeWebP, ptrData, imgSize, bmpData.Stride);
+                if (WebPDecodeBGRAInto(ptrWebP, sizeWebP, ptrData, imgSize, bmpData.Stride) == IntPtr.Zero)
+                    throw new FormatException("WebP 디코딩 실패");
 
                 byte[] rgbaData = new byte[imgSize];
                 Marshal.Copy(ptrData, rgbaData, 0, imgSize);
                 Marshal.Copy(rgbaData, 0, bmpData.Scan0, imgSize);
                 bmp.UnlockBits(bmpData);
 
-                pinnedWebP.Free();
-                Marshal.FreeHGlobal(ptrData);
-
                 return bmp;
             }
             catch (Exception)
             {
+                if (bmpData != null)
+                    bmp.UnlockBits(bmpData);
+                bmp?.Dispose();
+
                 return null;
+            }
+            finally
+            {
+                if (pinnedWebP.IsAllocated)
+                    pinnedWebP.Free();
+
+                if (ptrData != IntPtr.Zero)
+                    Marshal.FreeHGlobal(ptrData);
             }
         }
     }
