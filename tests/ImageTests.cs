@@ -1,6 +1,6 @@
 using System.Drawing;
-using System.Linq;
 using System.Drawing.Imaging;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ConvenientLib.Common.Extensions;
