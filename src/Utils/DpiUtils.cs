@@ -13,10 +13,10 @@ namespace ConvenientLib.Utils
         {
             var graphics = Graphics.FromHwnd(IntPtr.Zero);
             var hdc = graphics.GetHdc();
-            var width = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.VERTRES);
-            var factorWidth = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.DESKTOPVERTRES);
+            var logicalHeight = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.VERTRES);
+            var physicalHeight = Win32s.GetDeviceCaps(hdc, (int) DeviceCap.DESKTOPVERTRES);
             graphics.ReleaseHdc(hdc);
-            return (float) factorWidth / width;
+            return (float) physicalHeight / logicalHeight;
         }
 
         public static decimal GetScaleFactor(Screen screen)
