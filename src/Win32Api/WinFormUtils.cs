@@ -23,7 +23,7 @@ namespace ConvenientLib.Win32Api
 
         public static void BringToFront(IntPtr handle)
         {
-            Win32s.SetWindowPos(handle, new IntPtr(0), 0, 0, 0, 0, 0x0010 | 0x0040 | 0x0002 | 0x0001);
+            Win32s.SetWindowPos(handle, IntPtr.Zero, 0, 0, 0, 0, SWP_NOACTIVATE | SWP_SHOWWINDOW | SWP_NOMOVE | SWP_NOSIZE);
         }
     }
 }
