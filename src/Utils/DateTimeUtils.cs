@@ -77,11 +77,9 @@ namespace ConvenientLib.Utils
                 }
                 else
                 {
-                    var prev = (DateTime) current;
-
-                    if (nextDate != prev.AddDays(1))
+                    if (nextDate != current.AddDays(1))
                     {
-                        result.Add((start, prev));
+                        result.Add((start, current));
                         start = default;
                     }
                 }
