@@ -17,7 +17,7 @@ namespace ConvenientLib.URIs
 
         public string GetParameterString()
         {
-            var list = this.ToList().Select(x => Uri.EscapeDataString(x.Parameter) + "=" + Uri.EscapeDataString(x.Value ?? string.Empty));
+            var list = this.Select(x => Uri.EscapeDataString(x.Parameter) + "=" + Uri.EscapeDataString(x.Value ?? string.Empty));
             var result = string.Join("&", list);
 
             return result;
