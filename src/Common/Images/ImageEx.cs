@@ -35,11 +35,10 @@ namespace ConvenientLib.Common.Images
         /// <returns></returns>
         public static Bitmap ToBitmap(byte[] bytes)
         {
-            Bitmap bmp;
             Bitmap res;
             using (MemoryStream ms = new MemoryStream(bytes))
             {
-                using (bmp = new Bitmap(ms))
+                using (var bmp = new Bitmap(ms))
                 {
                     res = new Bitmap(bmp);
                 }
