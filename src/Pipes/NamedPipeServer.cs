@@ -9,7 +9,7 @@ namespace ConvenientLib.Pipes
 {
     public class NamedPipeServer<TDto, TRes>
     {
-        private int clientcount;
+        private int clientCount;
 
         public async Task Start(string pipeName, Func<int, TDto, TRes> receive)
         {
@@ -19,8 +19,8 @@ namespace ConvenientLib.Pipes
 
                 await pipeServer.WaitForConnectionAsync();
 
-                var num = Interlocked.Increment(ref clientcount);
-                HandleClientAsync(pipeServer, num, receive);
+                var clientId = Interlocked.Increment(ref clientCount);
+                HandleClientAsync(pipeServer, clientId, receive);
             }
         }
 
@@ -39,8 +39,6 @@ namespace ConvenientLib.Pipes
 
                             var data = JsonConvert.SerializeObject(res);
                             await writer.WriteLineAsync(data);
-
-                            return;
                         }
                     }
                 }
