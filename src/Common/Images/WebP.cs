@@ -194,9 +194,9 @@ namespace ConvenientLib.Common.Images
                 if (WebPDecodeBGRAInto(ptrWebP, sizeWebP, ptrData, imgSize, bmpData.Stride) == IntPtr.Zero)
                     throw new FormatException("WebP 디코딩 실패");
 
-                byte[] rgbaData = new byte[imgSize];
-                Marshal.Copy(ptrData, rgbaData, 0, imgSize);
-                Marshal.Copy(rgbaData, 0, bmpData.Scan0, imgSize);
+                byte[] bgraData = new byte[imgSize];
+                Marshal.Copy(ptrData, bgraData, 0, imgSize);
+                Marshal.Copy(bgraData, 0, bmpData.Scan0, imgSize);
                 bmp.UnlockBits(bmpData);
 
                 return bmp;
