@@ -187,7 +187,6 @@ namespace ConvenientLib.Common.Images
 
                 bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
                 bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
-                IntPtr ptrBmpData = bmpData.Scan0;
                 int imgSize = bmpData.Stride * height;
                 ptrData = Marshal.AllocHGlobal(imgSize);
 
