@@ -8,7 +8,7 @@ namespace ConvenientLib.Win32Api
 {
     public class WindowHandleManager
     {
-        private IntPtr _lpWindowHandle;
+        private IntPtr _mainWindowHandle;
 
         public WindowHandleManager()
         {
@@ -21,17 +21,17 @@ namespace ConvenientLib.Win32Api
 
         public IntPtr GetMainWindowHandle()
         {
-            return _lpWindowHandle;
+            return _mainWindowHandle;
         }
 
         public void SetMainWindowHandle(IntPtr handle)
         {
-            _lpWindowHandle = handle;
+            _mainWindowHandle = handle;
         }
         
         public void SetHandleByWindowName(string lpWindowName)
         {
-            _lpWindowHandle = GetHandleByWindowName(lpWindowName);
+            _mainWindowHandle = GetHandleByWindowName(lpWindowName);
         }
 
         public IntPtr GetHandleByWindowName(string lpWindowName)
@@ -41,7 +41,7 @@ namespace ConvenientLib.Win32Api
 
         public IntPtr GetHandleByClassName(string className)
         {
-            return Win32s.FindWindowEx(_lpWindowHandle, IntPtr.Zero, className, null);
+            return Win32s.FindWindowEx(_mainWindowHandle, IntPtr.Zero, className, null);
         }
 
         public int GetLvItemsCount(IntPtr handle)
